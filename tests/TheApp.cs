@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using ElnoRel.Models;
 using Host;
+using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xunit;
 
@@ -40,6 +43,8 @@ namespace ElnoRel.Tests
                 });
                 phone.Tab("Radio");
                 while (phone.Alerts.TryDequeue(out _)) { }
+                lock (Printed)
+                    Printed.Clear();
                 return phone;
             }
         }
@@ -55,10 +60,15 @@ namespace ElnoRel.Tests
         public static List<string> Texts(this Phone phone)
         {
             var texts = new List<string>();
-            phone.Print = texts.Add;
+            var print = phone.Print;
+            phone.Print = text => texts.Add(text.Trim());
             phone.Show(phone.CurrentPage);
-            phone.Print = text => { lock (Printed) Printed.Add(text); };
+            phone.Print = print;
             return texts;
         }
+
+        /// <summary>A video as the server has it now.</summary>
+        public static VideoAPIModel Video(string id) =>
+            JsonConvert.DeserializeObject<VideoAPIModel>(new HttpClient().GetStringAsync("https://tvchannel.example/api/Video/" + id).Result);
     }
 }

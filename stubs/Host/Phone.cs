@@ -45,6 +45,12 @@ namespace Host
                     if (!(page is Shell))
                         Show(page);
                 };
+                App.ModalPushed += (sender, e) =>
+                {
+                    e.Modal.IsPlatformEnabled = true;
+                    Show(e.Modal);
+                };
+                App.ModalPopped += (sender, e) => ((IPageController)CurrentPage).SendAppearing();
                 Shell.IsPlatformEnabled = true;
                 App.SendStart();
                 ShowTab();
@@ -219,6 +225,7 @@ namespace Host
                 case Image image when image.GestureRecognizers.Count > 0: text = "[" + Name(image.Source) + "]"; break;
                 case InputView input: text = Placeholder(input) + ": " + input.Text; break;
                 case CheckBox checkBox: text = checkBox.IsChecked ? "[x]" : "[ ]"; break;
+                case VideoPlayer player: text = "Video " + player.Source + ": " + player.Status + " at " + player.Position; break;
             }
             return string.IsNullOrEmpty(text) ? Enumerable.Empty<string>() : new[] { text };
         }
