@@ -89,6 +89,8 @@ namespace ElnoRel.Tests
         public void ResumingTheAppBuffersAndPlaysTheVideoAgain()
         {
             var page = Play(TheApp.Video("v102"));
+            phone.Sleep();
+            Assert.Equal(VideoStatus.Paused, Player(page).Status);
             phone.Do(phone.App.SendResume);
             Assert.IsType<LoadingPage>(phone.CurrentPage);
             Assert.True(phone.WaitUntil(() => phone.CurrentPage == page && Player(page).Status == VideoStatus.Playing, 15000));
@@ -120,7 +122,7 @@ namespace ElnoRel.Tests
             phone.Tap("Download");
             Assert.Equal("Already Downloading a video file", phone.WaitAlert().Message);
 
-            phone.Do(phone.App.SendSleep);
+            phone.Sleep();
             var warning = phone.WaitAlert();
             Assert.Equal("Downloading", warning.Title);
             warning.SetResult(false);

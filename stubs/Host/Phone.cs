@@ -109,6 +109,14 @@ namespace Host
             ((IPageController)Shell).SendAppearing();
         }
 
+        /// <summary>The app goes to the background: the platform pauses its videos.</summary>
+        public void Sleep() => Do(() =>
+        {
+            foreach (var player in players.Where(p => p.Status == VideoStatus.Playing))
+                player.Status = VideoStatus.Paused;
+            App.SendSleep();
+        });
+
         /// <summary>Opens the flyout and taps one of its menu items.</summary>
         public void Menu(string text) => Do(() =>
         {

@@ -58,7 +58,7 @@ while (!lines.IsCompleted)
                 var data = argument.Split(';').Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => (object)p[1]);
                 CrossFirebasePushNotification.Current.Deliver(data, command[0] == "open");
                 break;
-            case "sleep": phone.Do(phone.App.SendSleep); break;
+            case "sleep": phone.Sleep(); break;
             case "resume": phone.Do(phone.App.SendResume); break;
             default: Console.WriteLine("Unknown: " + line); break;
         }
@@ -68,5 +68,5 @@ while (!lines.IsCompleted)
         Console.WriteLine("[Phone] " + e.Message);
     }
 }
-phone.Do(phone.App.SendSleep);
+phone.Sleep();
 phone.Main.Pump(500);
