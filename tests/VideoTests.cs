@@ -14,11 +14,17 @@ namespace ElnoRel.Tests
     {
         readonly Phone phone = TheApp.Phone;
 
-        /// <summary>Opens the video's details, taps play and waits until the video plays.</summary>
-        PlayWebVideoPage Play(VideoAPIModel video)
+        /// <summary>Opens the video's details and taps play.</summary>
+        void Open(VideoAPIModel video)
         {
             phone.Do(async () => await phone.Shell.Navigation.PushAsync(new VideoDetailPage(video)));
             phone.Tap("VideoPlayBtn");
+        }
+
+        /// <summary>Opens the video and waits until it plays.</summary>
+        PlayWebVideoPage Play(VideoAPIModel video)
+        {
+            Open(video);
             var page = phone.Shows<PlayWebVideoPage>();
             Assert.True(phone.WaitUntil(() => phone.CurrentPage == page && Player(page).Status == VideoStatus.Playing));
             return page;
@@ -60,8 +66,7 @@ namespace ElnoRel.Tests
             Connectivity.NetworkAccess = NetworkAccess.None;
             try
             {
-                phone.Do(async () => await phone.Shell.Navigation.PushAsync(new VideoDetailPage(TheApp.Video("v101"))));
-                phone.Tap("VideoPlayBtn");
+                Open(TheApp.Video("v101"));
                 Assert.Equal("No Network! Try Again once connected.", phone.WaitAlert().Message);
                 var page = phone.Shows<PlayWebVideoPage>();
                 Assert.True(phone.WaitUntil(() => Player(page).Status == VideoStatus.Playing));
@@ -77,8 +82,7 @@ namespace ElnoRel.Tests
         public void AnAnswerWithoutPostedIsShownAndTheVideoStillPlays()
         {
             var missing = new VideoAPIModel { _id = "gone", Name = "Gone", Playlist = "None", DirectoryHTML = "https://tvchannel.example/media/gone.mp4" };
-            phone.Do(async () => await phone.Shell.Navigation.PushAsync(new VideoDetailPage(missing)));
-            phone.Tap("VideoPlayBtn");
+            Open(missing);
             var alert = phone.WaitAlert();
             Assert.Equal(("Error", "404 - Not Found"), (alert.Title, alert.Message));
             var page = phone.Shows<PlayWebVideoPage>();

@@ -19,7 +19,7 @@ namespace ElnoRel.ViewModel
                 IsBusy = true;
                 await CrossMediaManager.Current.Play(MediaURL);
                 IsRadioPlaying = true;
-                var status = JObject.Parse(await client.GetStringAsync(App.INFO_URL));
+                var status = await GetAsync<JObject>(App.INFO_URL);
                 NowPlaying = (string)status["icestats"]["source"]["title"];
                 IsBusy = false;
             });
