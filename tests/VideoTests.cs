@@ -48,11 +48,7 @@ namespace ElnoRel.Tests
         {
             var page = Play(TheApp.Video("v104"));
             phone.Do(() => Player(page).Position = TimeSpan.FromMinutes(3));
-            Console.WriteLine("dis " + App.IsDisapearing + " pos " + ((ElnoRel.ViewModel.VideoPlayerViewModel)page.BindingContext).VideoPos);
             phone.Back();
-            Console.WriteLine("after back " + phone.CurrentPage + " rows " + string.Join(",", App.Database.GetVideoItemAsync("v104").Result.ConvertAll(i => i.Position)));
-            phone.WaitUntil(() => false, 1000);
-            Console.WriteLine("after back " + phone.CurrentPage + " rows " + string.Join(",", App.Database.GetVideoItemAsync("v104").Result.ConvertAll(i => i.Position)));
             Assert.True(phone.WaitUntil(() => App.Database.GetVideoItemAsync("v104").Result.Exists(item => item.Position == TimeSpan.FromMinutes(3).Ticks.ToString())));
 
             var again = Play(TheApp.Video("v104"));

@@ -126,7 +126,7 @@ namespace Host
 
         /// <summary>
         /// Taps the nth element showing the text: a button, an image button or tappable image by its picture's
-        /// name, or a toolbar item.
+        /// name, or a toolbar item; "[ ]" ticks the first unticked box, "[x]" unticks the first ticked one.
         /// </summary>
         public void Tap(string text, int nth = 1) => Do(() =>
         {
@@ -135,6 +135,12 @@ namespace Host
             if (toolbarItem != null)
             {
                 ((IMenuItemController)toolbarItem).Activate();
+                return;
+            }
+            var checkBox = Elements(page).OfType<CheckBox>().FirstOrDefault(c => Texts(c).Contains(text));
+            if (checkBox != null)
+            {
+                checkBox.IsChecked = !checkBox.IsChecked;
                 return;
             }
             var element = Elements(page).Where(e => (e is IButtonController || (e as View)?.GestureRecognizers.Count > 0)
@@ -233,6 +239,7 @@ namespace Host
                 case Image image when image.GestureRecognizers.Count > 0: text = "[" + Name(image.Source) + "]"; break;
                 case InputView input: text = Placeholder(input) + ": " + input.Text; break;
                 case CheckBox checkBox: text = checkBox.IsChecked ? "[x]" : "[ ]"; break;
+                case WebView web: text = "Web " + (web.Source as UrlWebViewSource)?.Url; break;
                 case VideoPlayer player: text = "Video " + player.Source + ": " + player.Status + " at " + player.Position; break;
             }
             return string.IsNullOrEmpty(text) ? Enumerable.Empty<string>() : new[] { text };
