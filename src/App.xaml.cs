@@ -110,8 +110,8 @@ namespace ElnoRel
                     {
                         // Stored before the alert is answered, so it holds the text even when the
                         // user cancels.
-                        LastMessage = messageTag.Value.ToString();
-                        if (await Application.Current.MainPage.DisplayAlert(titleTag.Value.ToString(), messageTag.Value.ToString(), "Watch Now", "Cancel"))
+                        LastMessage = messageTag.Value?.ToString();
+                        if (await Application.Current.MainPage.DisplayAlert(titleTag.Value?.ToString(), messageTag.Value?.ToString(), "Watch Now", "Cancel"))
                         {
                             await SearchViewModel.Instance.Update(videoTag.Value.ToString());
                         }
@@ -122,7 +122,7 @@ namespace ElnoRel
                     Device.BeginInvokeOnMainThread(async () =>
                     {
 
-                        await Application.Current.MainPage.DisplayAlert(titleTag.Value.ToString(), messageTag.Value.ToString(),"Ok");
+                        await Application.Current.MainPage.DisplayAlert(titleTag.Value?.ToString(), messageTag.Value?.ToString(),"Ok");
 
                     });
                 }
@@ -162,7 +162,7 @@ namespace ElnoRel
                     Device.BeginInvokeOnMainThread(async () =>
                     {
 
-                        await Application.Current.MainPage.DisplayAlert(titleTag.Value.ToString(), messageTag.Value.ToString(), "Ok");
+                        await Application.Current.MainPage.DisplayAlert(titleTag.Value?.ToString(), messageTag.Value?.ToString(), "Ok");
 
                     });
                 }

@@ -97,6 +97,13 @@ namespace ElnoRel.Tests
             CrossFirebasePushNotification.Current.Deliver(new Dictionary<string, object> { ["title"] = "Tonight", ["body"] = "Prayer at eight" });
             var alert = phone.WaitAlert();
             Assert.Equal(("Tonight", "Prayer at eight", null, "Ok"), (alert.Title, alert.Message, alert.Accept, alert.Cancel));
+
+            CrossFirebasePushNotification.Current.Deliver(new Dictionary<string, object> { ["body"] = "Prayer at eight" });
+            alert = phone.WaitAlert();
+            Assert.Equal((null, "Prayer at eight"), (alert.Title, alert.Message));
+            CrossFirebasePushNotification.Current.Deliver(new Dictionary<string, object> { ["title"] = "Tonight" }, opened: true);
+            alert = phone.WaitAlert();
+            Assert.Equal(("Tonight", null), (alert.Title, alert.Message));
         }
     }
 }
