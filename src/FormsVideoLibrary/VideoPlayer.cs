@@ -62,7 +62,7 @@ namespace FormsVideoLibrary
         /// <summary>Raised for the renderer when the player is asked to play.</summary>
         public event EventHandler PlayRequested;
 
-        /// <summary>May be called from any thread.</summary>
+        /// <summary>Called on the main thread.</summary>
         public void Play()
         {
             PlayRequested?.Invoke(this, EventArgs.Empty);

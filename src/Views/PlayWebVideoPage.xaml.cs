@@ -51,12 +51,12 @@ namespace ElnoRel.Views
                     //Playback Postion Based on 
                     TimeSpan vPos = TimeSpan.FromTicks(Int64.Parse(Item[0].Position));
                     vm.VideoPos = vPos;
-                    videoPlayer.Play();
+                    Device.BeginInvokeOnMainThread(videoPlayer.Play);
                     App.IsDisapearing = false;
                 }
                 else
                 {
-                    videoPlayer.Play();
+                    Device.BeginInvokeOnMainThread(videoPlayer.Play);
                     App.IsDisapearing = false;
                 }
 
@@ -175,9 +175,10 @@ namespace ElnoRel.Views
             if (networkReady)
             {
                 await Application.Current.MainPage.DisplayAlert("Network", "No Network! Try Again once connected.", "Ok");
+                IsBusy = false;
                 return;
             }
-            var response = PostRequestJson(endpoint, json);
+            var response = await Task.Run(() => PostRequestJson(endpoint, json));
             if (!response.Contains("Posted"))
             {
                 await Application.Current.MainPage.DisplayAlert("Error", response, "Ok");
