@@ -75,8 +75,7 @@ namespace ElnoRel
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     
-                    VideoAPIModel model = (VideoAPIModel)a;
-                    await Application.Current.MainPage.Navigation.PushAsync(new VideoDetailPage(model));
+                    await Application.Current.MainPage.Navigation.PushAsync(new VideoDetailPage(a));
 
                 });
                 
