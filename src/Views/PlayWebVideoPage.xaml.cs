@@ -40,16 +40,16 @@ namespace ElnoRel.Views
             Analytics.TrackEvent("Video View", new Dictionary<string, string> { { "Category", "Video" }, { "FileName", model.Name }, { "Playlist", model.Playlist} });
             Task.Run(async () =>
             {
-                var Item = await App.Database.GetVideoItemAsync(videoAPIModel._id);
+                var savedItems = await App.Database.GetVideoItemAsync(videoAPIModel._id);
                 while (this.IsBusy)
                 {
                     await Task.Delay(500);
                 }
 
-                if (Item.Count > 0)
+                if (savedItems.Count > 0)
                 {
-                    //Playback Postion Based on 
-                    TimeSpan vPos = TimeSpan.FromTicks(Int64.Parse(Item[0].Position));
+                    // Resumes from the saved playback position.
+                    TimeSpan vPos = TimeSpan.FromTicks(Int64.Parse(savedItems[0].Position));
                     vm.VideoPos = vPos;
                     Device.BeginInvokeOnMainThread(videoPlayer.Play);
                     App.IsDisapearing = false;
@@ -98,12 +98,12 @@ namespace ElnoRel.Views
                             vm.PageTitle = "Video Buffering";
                             Device.BeginInvokeOnMainThread(async () =>
                            {
-                               var ss = await App.Database.GetVideoItemAsync(videoAPIModel._id);
+                               var savedItems = await App.Database.GetVideoItemAsync(videoAPIModel._id);
 
-                               if (ss.Count > 0)
+                               if (savedItems.Count > 0)
                                {
-                                   //Playback Postion Based on 
-                                   TimeSpan vPos = TimeSpan.FromTicks(Int64.Parse(ss[0].Position));
+                                   // Resumes from the saved playback position.
+                                   TimeSpan vPos = TimeSpan.FromTicks(Int64.Parse(savedItems[0].Position));
                                    vm.VideoPos = vPos;
                                    await Task.Delay(2000);
                                    videoPlayer.Play();
@@ -168,11 +168,11 @@ namespace ElnoRel.Views
         private async void UpdateCounter(string id)
         {
             IsBusy = true;
-            var sky = EncryptionHelper.Encrypt("YOUR_API_AUTH_KEY");
-            var json = JsonConvert.SerializeObject(new VideoCounterModel { Auth = sky, VideoID = id });
+            var authKey = EncryptionHelper.Encrypt("YOUR_API_AUTH_KEY");
+            var json = JsonConvert.SerializeObject(new VideoCounterModel { Auth = authKey, VideoID = id });
             var endpoint = "https://media.example/api/Video";
-            var networkReady = (Connectivity.NetworkAccess != NetworkAccess.Internet);
-            if (networkReady)
+            var noNetwork = (Connectivity.NetworkAccess != NetworkAccess.Internet);
+            if (noNetwork)
             {
                 await Application.Current.MainPage.DisplayAlert("Network", "No Network! Try Again once connected.", "Ok");
                 IsBusy = false;
