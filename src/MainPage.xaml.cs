@@ -1,11 +1,5 @@
 using System.ComponentModel;
 using Xamarin.Forms;
-using System.CodeDom.Compiler;
-using Xamarin.Forms.Internals;
-using Xamarin.Forms.Xaml;
-using Xamarin.Forms.Xaml.Diagnostics;
-using Xamarin.Forms.Xaml.Internals;
-using System.Runtime.CompilerServices;
 
 
 namespace ElnoRel

@@ -11,7 +11,7 @@ namespace ElnoRel.Views
         {
             InitializeComponent();
 
-            // Replaces the XAML title; set before line 36, which sends Title as the event label.
+            // Replaces the XAML title; set before SendEvent below, which sends Title as the event label.
             Title = "Statement of Faith";
 
             webView.Source = "https://ministry.example/MobileStatementOfFaith";
